@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using Xunit;
 
 namespace CurveControl.Tests
@@ -35,9 +34,8 @@ namespace CurveControl.Tests
 
         private static bool IsRed(Color p) { return p.ToArgb() == Color.Red.ToArgb(); }
 
-        // Top and bottom of the plot for a control 150 pixels high, as Render lays it out.
-        private static int YMin(CurveControl c) { return c.Font.Height + 3; }
-        private static int YMax(CurveControl c) { return 150 - (c.Font.Height + 2); }
+        // The text row that Render reserves on each side: the plot spans Padding + 1 to size - Padding.
+        private static int Padding(CurveControl c) { return c.Font.Height + 2; }
 
         [Fact]
         public void PaintDrawsTheAttachedFunctionAndNothingOnceDetached()
@@ -48,7 +46,8 @@ namespace CurveControl.Tests
             var bmp = new Bitmap(200, 150);
             c.DrawToBitmap(bmp, new Rectangle(0, 0, 200, 150));
 
-            int row = (int)System.Math.Round(YMax(c) - 50 * (YMax(c) - YMin(c) + 1) / 100.0);
+            int yMin = Padding(c) + 1, yMax = 150 - Padding(c);
+            int row = (int)System.Math.Round(yMax - 50 * (yMax - yMin + 1) / 100.0);
             var red = Pixels(bmp, IsRed);
             Assert.NotEmpty(red);
             Assert.All(red, p => Assert.InRange(p.Y, row, row + 1));
@@ -80,11 +79,11 @@ namespace CurveControl.Tests
             c.FunctionDelegate += x => x < 25 ? (double?)null : x < 50 ? 100 : x < 75 ? -1 : 0;
             var bmp = RenderOnWhite(c, new Size(200, 150), new Rectangle(0, 0, 200, 150));
 
-            int xMin = c.Font.Height + 3, xMax = 200 - (c.Font.Height + 2);
+            int xMin = Padding(c) + 1, xMax = 200 - Padding(c);
             int firstColumn = (int)(xMin + 75 * (xMax - xMin + 1) / 100.0);
             var red = Pixels(bmp, IsRed);
             Assert.NotEmpty(red);
-            Assert.All(red, p => Assert.True(p.X >= firstColumn && p.Y >= YMax(c), p.ToString()));
+            Assert.All(red, p => Assert.True(p.X >= firstColumn && p.Y >= 150 - Padding(c), p.ToString()));
         }
 
         [Fact]
