@@ -165,11 +165,11 @@ namespace CurveControl
             try
             {
 
-                StringFormat f = new StringFormat();
+                using StringFormat f = new StringFormat();
                 f.FormatFlags = StringFormatFlags.DirectionVertical;
 
-                Pen gridPen = new Pen(GridColor);
-                Pen curvePen = new Pen(CurveColor);
+                using Pen gridPen = new Pen(GridColor);
+                using Pen curvePen = new Pen(CurveColor);
 
                 // Reserves one text row on each side. For example, Font.Height 13 gives 15, and r
                 // = (0, 0, 200, 150) gives a plot spanning x 16..185 and y 16..135. The int and
@@ -184,7 +184,7 @@ namespace CurveControl
                 uint xMin = Convert.ToUInt32(xPadding + 1 + r.X);
                 uint yMin = Convert.ToUInt32(yPadding + 1 + r.Y);
 
-                Brush mAxisBrush = new SolidBrush(ForeColor);
+                using Brush mAxisBrush = new SolidBrush(ForeColor);
 
                 //draw title
                 g.DrawString(Text, Font, mAxisBrush, (xMax + xMin) / 2, r.Y);
@@ -243,12 +243,14 @@ namespace CurveControl
         {
             var c = pe.Graphics;
             Render(c);
+            base.OnPaint(pe);
         }
 
         protected override void OnSizeChanged(EventArgs e)
         {
             // Layout derives from the size, so the whole control is repainted.
             this.Invalidate();
+            base.OnSizeChanged(e);
         }
 
     }

@@ -59,6 +59,22 @@ namespace CurveControl.Tests
         }
 
         [Fact]
+        public void PaintAndResizeRaiseTheControlsEvents()
+        {
+            var c = NewControl();
+            var raised = new List<string>();
+            c.Paint += (s, e) => raised.Add("Paint");
+            c.Resize += (s, e) => raised.Add("Resize");
+            c.SizeChanged += (s, e) => raised.Add("SizeChanged");
+            c.Size = new Size(300, 200);
+            c.DrawToBitmap(new Bitmap(300, 200), new Rectangle(0, 0, 300, 200));
+
+            Assert.Contains("Paint", raised);
+            Assert.Contains("Resize", raised);
+            Assert.Contains("SizeChanged", raised);
+        }
+
+        [Fact]
         public void RenderDrawsInsideTheGivenRectangleOnly()
         {
             var c = NewControl();
