@@ -165,8 +165,8 @@ namespace CurveControl
             try
             {
 
-                using StringFormat f = new StringFormat();
-                f.FormatFlags = StringFormatFlags.DirectionVertical;
+                using StringFormat verticalFormat = new StringFormat();
+                verticalFormat.FormatFlags = StringFormatFlags.DirectionVertical;
 
                 using Pen gridPen = new Pen(GridColor);
                 using Pen curvePen = new Pen(CurveColor);
@@ -184,25 +184,25 @@ namespace CurveControl
                 uint xMin = Convert.ToUInt32(xPadding + 1 + r.X);
                 uint yMin = Convert.ToUInt32(yPadding + 1 + r.Y);
 
-                using Brush mAxisBrush = new SolidBrush(ForeColor);
+                using Brush axisBrush = new SolidBrush(ForeColor);
 
                 //draw title
-                g.DrawString(Text, Font, mAxisBrush, (xMax + xMin) / 2, r.Y);
+                g.DrawString(Text, Font, axisBrush, (xMax + xMin) / 2, r.Y);
                 //draw x text
-                g.DrawString(XText, Font, mAxisBrush, xMin, r.Y);
+                g.DrawString(XText, Font, axisBrush, xMin, r.Y);
                 //draw y text
-                g.DrawString(YText, Font, mAxisBrush, r.X, yMin, f);
+                g.DrawString(YText, Font, axisBrush, r.X, yMin, verticalFormat);
 
                 // Function units per pixel column and pixels per function unit: 100 / 170 ≈ 0.588
                 // and 120 / 100 = 1.2 in the example.
-                double xStep = (mXHigh - mXLow) / (xMax - xMin + 1);
+                double xUnitsPerPixel = (mXHigh - mXLow) / (xMax - xMin + 1);
                 double pixelsPerYUnit = (yMax - yMin + 1) / (mYHigh - mYLow);
 
                 for (int i = 0; i <= mXSteps; i++)
                 {
                     g.DrawLine(gridPen, (float)((xMin + (xMax - xMin) * (long)i / mXSteps)), (float)yMin, (float)(xMin + (xMax - xMin) * (long)i / mXSteps), (float)yMax);
                     double textXStart = (xMin + (xMax - xMin) * (long)i / mXSteps) - xPadding;
-                    g.DrawString((((mXHigh - mXLow) * (long)i / (long)mXSteps) + mXLow).ToString(mXStrFormat), Font, mAxisBrush, (float)textXStart, yMax);
+                    g.DrawString((((mXHigh - mXLow) * (long)i / (long)mXSteps) + mXLow).ToString(mXStrFormat), Font, axisBrush, (float)textXStart, yMax);
 
                 }
 
@@ -214,14 +214,14 @@ namespace CurveControl
                     if (i < mYSteps)
                     {//don't draw the lowest number on the y axis, it doesn't fit
                         double textYStart = (yMin + (yMax - yMin) * (long)i / mYSteps) - yPadding;
-                        g.DrawString((mYHigh - ((mYHigh - mYLow) * (long)i / mYSteps)).ToString(mYStrFormat), Font, mAxisBrush, xMax, (float)textYStart, f);
+                        g.DrawString((mYHigh - ((mYHigh - mYLow) * (long)i / mYSteps)).ToString(mYStrFormat), Font, axisBrush, xMax, (float)textYStart, verticalFormat);
                     }
                 }
 
                 for (float x = xMin; x < xMax; x += 0.25f)
                 {
                     double? yVal;
-                    double xVal = ((x - xMin) * xStep) + mXLow;
+                    double xVal = ((x - xMin) * xUnitsPerPixel) + mXLow;
 
                     // Lifted comparisons are false for null. The upper bound is exclusive because
                     // YHigh would map to 135 - 120 = 15, above yMin.
