@@ -200,9 +200,9 @@ namespace CurveControl
 
                 for (int i = 0; i <= mXSteps; i++)
                 {
-                    g.DrawLine(gridPen, (float)((xMin + (xMax - xMin) * (long)i / mXSteps)), (float)yMin, (float)(xMin + (xMax - xMin) * (long)i / mXSteps), (float)yMax);
-                    double textXStart = (xMin + (xMax - xMin) * (long)i / mXSteps) - xPadding;
-                    g.DrawString((((mXHigh - mXLow) * (long)i / (long)mXSteps) + mXLow).ToString(mXStrFormat), Font, axisBrush, (float)textXStart, yMax);
+                    g.DrawLine(gridPen, xMin + (xMax - xMin) * i / mXSteps, yMin, xMin + (xMax - xMin) * i / mXSteps, yMax);
+                    double textXStart = (xMin + (xMax - xMin) * i / mXSteps) - xPadding;
+                    g.DrawString((((mXHigh - mXLow) * i / mXSteps) + mXLow).ToString(mXStrFormat), Font, axisBrush, (float)textXStart, yMax);
 
                 }
 
@@ -210,11 +210,11 @@ namespace CurveControl
                 {
                     // Lines run from the top, so i = 0 is labelled YHigh and the values fall
                     // downwards. The labels are written vertically right of xMax.
-                    g.DrawLine(gridPen, (float)xMin, (float)((yMin + (yMax - yMin) * (long)i / mYSteps)), (float)xMax, (float)((yMin + (yMax - yMin) * (long)i / mYSteps)));
+                    g.DrawLine(gridPen, xMin, yMin + (yMax - yMin) * i / mYSteps, xMax, yMin + (yMax - yMin) * i / mYSteps);
                     if (i < mYSteps)
                     {//don't draw the lowest number on the y axis, it doesn't fit
-                        double textYStart = (yMin + (yMax - yMin) * (long)i / mYSteps) - yPadding;
-                        g.DrawString((mYHigh - ((mYHigh - mYLow) * (long)i / mYSteps)).ToString(mYStrFormat), Font, axisBrush, xMax, (float)textYStart, verticalFormat);
+                        double textYStart = (yMin + (yMax - yMin) * i / mYSteps) - yPadding;
+                        g.DrawString((mYHigh - ((mYHigh - mYLow) * i / mYSteps)).ToString(mYStrFormat), Font, axisBrush, xMax, (float)textYStart, verticalFormat);
                     }
                 }
 
@@ -241,8 +241,7 @@ namespace CurveControl
 
         protected override void OnPaint(PaintEventArgs pe)
         {
-            var c = pe.Graphics;
-            Render(c);
+            Render(pe.Graphics);
             base.OnPaint(pe);
         }
 
